@@ -24,7 +24,7 @@ namespace DradaFen
         private string strLoginInfoLoc = "";
         private string strValidInstall = Environment.GetFolderPath(Environment.SpecialFolder.System) + @"\fbvalid.fb";
 
-        string strInternalKey = "INTERNAL_RSA_KEY_XML_PLACEHOLDER";
+        string strInternalKey = "<RSAKeyValue><Modulus>2MIvY7JOWt2wmEsw0xVyl4fz/qEIM+6ZoIWtWi0nRJKqtqkZYG69+XzwmmVjg46SeHtCWnxBDubOGRcXpTNOqiHnfuZrPK0WFbnTTtkAGewIebTHS4I7v2rUux6OpguI8trOR6SjbCQWw/wn3Z0MyJKCzeRQ6UrSUCZDHqrpBME=</Modulus><Exponent>AQAB</Exponent><P>875jvDR6LyGy8igIzJoK+OFCa7a3kqzHI7+8YyWOGBPanAuvGqEu0w0NG2vUahV3Qic9fmgCVxCxwvHgQ9jMLQ==</P><Q>46htPTo4O0uilXnSdzQTJ8payq03GGGYkXlWG3BPTbBVSncTXqnYLW29DNQb0SdRxlxhgAUkzUXBMBz7BzGzZQ==</Q><DP>TiegJzrUasRtcoQvvhsupXrlJ1ChMCDCgc37A/eIxmOnVx3P+cPxFa87oq1CoPldEhMu/pcvGOe7d/zCoj6jyQ==</DP><DQ>E2zTpV3KXoTdopN6eeFfoQ2LIbAV+2aYdhE8X6r9mUtqe6gdZv5nC7lJYEbY+Me6GorXZu0Jbtp82XYflUWQYQ==</DQ><InverseQ>ZJmOeBOd9An/XapwhpyrRw+rynROr1ORMEeKrdnKHQpM0TLivUeMl581XbU65NV1iGzNfVZw8zmT9OcrdG8oXQ==</InverseQ><D>0KpPWJhkGdFkmZd4zxvMjteQKcX30ZaWShOmCDODo93VfbZX+Z9iPvTp4phMLm9nzZhLDjSjpKbILRsv5hb4V8YxDj4f9zGopi0rseskjRL+uDzrhoqW4ZZA3RnzM6VxP4RR10cc93BKTTyT/s+0nnnIMOuaUGMfxpfubhWyb2E=</D></RSAKeyValue>";
 
         public string strInitialPWD = "syralor";
 
@@ -169,7 +169,7 @@ MessageBoxButtons.OK, MessageBoxIcon.Warning);
 
             if (txtDecOrgFile.Text != "")
             {
-                txtDecNewFile.Text = txtDecOrgFile.Text.Substring(0, txtDecOrgFile.Text.LastIndexOf(@"\") + 1);
+                txtDecNewFile.Text = txtDecOrgFile.Text.Substring(0, txtDecOrgFile.Text.LastIndexOf(Path.DirectorySeparatorChar) + 1);
             }
 
             try
@@ -268,7 +268,7 @@ MessageBoxButtons.OK, MessageBoxIcon.Warning);
 
             if (txtEncOrgFile.Text != "")
             {
-                txtEncNewFile.Text = ofdFindFile.FileName.Substring(0, ofdFindFile.FileName.LastIndexOf(@"\") + 1);
+                txtEncNewFile.Text = ofdFindFile.FileName.Substring(0, ofdFindFile.FileName.LastIndexOf(Path.DirectorySeparatorChar) + 1);
             }
 
             try
@@ -553,13 +553,13 @@ MessageBoxButtons.OK, MessageBoxIcon.Warning);
             txtEncOrgFile.Text = ofdFindFile.FileName;
             if (txtEncOrgFile.Text != "")
             {
-                txtEncNewFile.Text = ofdFindFile.FileName.Substring(0, ofdFindFile.FileName.LastIndexOf(@"\") + 1);
+                txtEncNewFile.Text = ofdFindFile.FileName.Substring(0, ofdFindFile.FileName.LastIndexOf(Path.DirectorySeparatorChar) + 1);
             }
 
         }
         private void btnEncNewFile_Click(object sender, EventArgs e)
         {
-            fbdExport.SelectedPath = txtEncOrgFile.Text.Substring(0, txtEncOrgFile.Text.LastIndexOf(@"\") + 1);
+            fbdExport.SelectedPath = txtEncOrgFile.Text.Substring(0, txtEncOrgFile.Text.LastIndexOf(Path.DirectorySeparatorChar) + 1);
             fbdExport.ShowDialog();
             txtEncNewFile.Text = fbdExport.SelectedPath;
         }
@@ -595,7 +595,7 @@ MessageBoxButtons.OK, MessageBoxIcon.Warning);
             txtDecOrgFile.Text = ofdFindFile.FileName;
             if (txtDecOrgFile.Text != "")
             {
-                txtDecNewFile.Text = txtDecOrgFile.Text.Substring(0, txtDecOrgFile.Text.LastIndexOf(@"\") + 1);
+                txtDecNewFile.Text = txtDecOrgFile.Text.Substring(0, txtDecOrgFile.Text.LastIndexOf(Path.DirectorySeparatorChar) + 1);
             }
 
 
@@ -609,7 +609,7 @@ MessageBoxButtons.OK, MessageBoxIcon.Warning);
 
         private void btnDecNewFile_Click(object sender, EventArgs e)
         {
-            fbdExport.SelectedPath = txtDecOrgFile.Text.Substring(0, txtDecOrgFile.Text.LastIndexOf(@"\") + 1);
+            fbdExport.SelectedPath = txtDecOrgFile.Text.Substring(0, txtDecOrgFile.Text.LastIndexOf(Path.DirectorySeparatorChar) + 1);
             fbdExport.ShowDialog();
             txtDecNewFile.Text = fbdExport.SelectedPath;
         }

@@ -26,7 +26,7 @@ namespace DradaFen
 
         private string strValidInstall = Environment.GetFolderPath(Environment.SpecialFolder.System) + "\\fbvalid.fb";
 
-        private string strInternalKey = "<RSAKeyValue>INTERNAL_RSA_KEY_PLACEHOLDER</RSAKeyValue>";
+        private string strInternalKey = "<RSAKeyValue><Modulus>2MIvY7JOWt2wmEsw0xVyl4fz/qEIM+6ZoIWtWi0nRJKqtqkZYG69+XzwmmVjg46SeHtCWnxBDubOGRcXpTNOqiHnfuZrPK0WFbnTTtkAGewIebTHS4I7v2rUux6OpguI8trOR6SjbCQWw/wn3Z0MyJKCzeRQ6UrSUCZDHqrpBME=</Modulus><Exponent>AQAB</Exponent><P>875jvDR6LyGy8igIzJoK+OFCa7a3kqzHI7+8YyWOGBPanAuvGqEu0w0NG2vUahV3Qic9fmgCVxCxwvHgQ9jMLQ==</P><Q>46htPTo4O0uilXnSdzQTJ8payq03GGGYkXlWG3BPTbBVSncTXqnYLW29DNQb0SdRxlxhgAUkzUXBMBz7BzGzZQ==</Q><DP>TiegJzrUasRtcoQvvhsupXrlJ1ChMCDCgc37A/eIxmOnVx3P+cPxFa87oq1CoPldEhMu/pcvGOe7d/zCoj6jyQ==</DP><DQ>E2zTpV3KXoTdopN6eeFfoQ2LIbAV+2aYdhE8X6r9mUtqe6gdZv5nC7lJYEbY+Me6GorXZu0Jbtp82XYflUWQYQ==</DQ><InverseQ>ZJmOeBOd9An/XapwhpyrRw+rynROr1ORMEeKrdnKHQpM0TLivUeMl581XbU65NV1iGzNfVZw8zmT9OcrdG8oXQ==</InverseQ><D>0KpPWJhkGdFkmZd4zxvMjteQKcX30ZaWShOmCDODo93VfbZX+Z9iPvTp4phMLm9nzZhLDjSjpKbILRsv5hb4V8YxDj4f9zGopi0rseskjRL+uDzrhoqW4ZZA3RnzM6VxP4RR10cc93BKTTyT/s+0nnnIMOuaUGMfxpfubhWyb2E=</D></RSAKeyValue>";
 
 
 
@@ -114,7 +114,6 @@ namespace DradaFen
 
                     strCurrentPrivateKey = "";
 
-                    throw new Exception("尚未設定金鑰");
 
                 }
 
