@@ -68,8 +68,7 @@ namespace DradaFen.Tests
         [Fact]
         public void ImportKey_OfABadKeyFile_FailsAndKeepsTheStoredKey()
         {
-            Install.Started();
-            Cli.Run("-i", Install.SampleKey, Work("i.xml"));
+            Install.WithSampleKey();
             File.WriteAllText(Work("bad.txt"), "not\ta\tkey");
             AssertFails(Cli.Run("-i", Work("bad.txt"), Work("i.xml")), "金鑰錯誤");
             Cli.Encrypt(WriteData("a.txt"), Work("a.zip"));
@@ -78,8 +77,7 @@ namespace DradaFen.Tests
         [Fact]
         public void Encrypt_WritesTheZipAndAnEightHexDigitCode()
         {
-            Install.Started();
-            Cli.Run("-i", Install.SampleKey, Work("i.xml"));
+            Install.WithSampleKey();
             string strCode = Cli.Encrypt(WriteData("a.txt"), Work("a.zip"));
             Assert.Matches("^[0-9a-f]{8}$", strCode);
             Assert.True(File.Exists(Work("a.zip")));
@@ -89,8 +87,7 @@ namespace DradaFen.Tests
         [Fact]
         public void Decrypt_RefusesAWrongCode_AndWritesTheOriginalWithTheRightOne()
         {
-            Install.Started();
-            Cli.Run("-i", Install.SampleKey, Work("i.xml"));
+            Install.WithSampleKey();
             byte[] arrOriginal = File.ReadAllBytes(WriteData("a.txt"));
             string strCode = Cli.Encrypt(Work("a.txt"), Work("a.zip"));
 
@@ -118,8 +115,7 @@ namespace DradaFen.Tests
         [Fact]
         public void Decrypt_RefusesAZipThatHoldsMoreThanOneFile()
         {
-            Install.Started();
-            Cli.Run("-i", Install.SampleKey, Work("i.xml"));
+            Install.WithSampleKey();
             new FileZipper().createZipFile(new[] { WriteData("a.txt"), WriteData("b.txt") }, Work("two.zip"));
             AssertFails(Cli.Run("-d", Work("two.zip"), Work("out.txt"), "00000000", Work("r.xml")), "檔案解壓縮失敗");
             Assert.False(File.Exists(Work("out.txt")));

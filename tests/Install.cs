@@ -32,6 +32,13 @@ namespace DradaFen.Tests
             Assert.True(File.Exists(LoginInfo));
         }
 
+        // Started, with the sample key imported on the command line.
+        public static void WithSampleKey()
+        {
+            Started();
+            Assert.Equal("0", Cli.Run("-i", SampleKey, Path.Combine(Dir, "import.xml"))["ReturnCode"].InnerText);
+        }
+
         public static string NewWorkFolder()
         {
             string strDir = Path.Combine(Path.GetTempPath(), "dradafen-tests", Guid.NewGuid().ToString("N"));
