@@ -393,6 +393,7 @@ MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     DradaFen.frmInitializePassword frm = new DradaFen.frmInitializePassword();
                     frm.strPassword = strInitialPWD;
                     frm.ShowDialog();
+                    frm.Dispose();
                     if (frm.strPassword == strInitialPWD)
                     {
                         this.Close();
@@ -411,6 +412,7 @@ MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     DradaFen.frmLogin frm = new DradaFen.frmLogin();
                     frm.strPassword = strCurrentPWD;
                     frm.ShowDialog();
+                    frm.Dispose();
 
                     if (frm.strPassword != strCurrentPWD)
                     {
@@ -525,6 +527,7 @@ MessageBoxButtons.OK, MessageBoxIcon.Warning);
             DradaFen.frmChangePassword frm = new DradaFen.frmChangePassword();
             frm.strPassword = strCurrentPWD;
             frm.ShowDialog();
+            frm.Dispose();
 
             string strDecryptInfo = RSACrypto.RSADecryptFileToString(strInternalKey, strLoginInfoLoc);
             string renewdate = strDecryptInfo.Split('\t')[1];

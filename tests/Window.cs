@@ -15,7 +15,6 @@ namespace DradaFen.Tests
     {
         public readonly List<string> Messages = new List<string>();
         public bool MainShown;
-        private readonly List<Form> seen = new List<Form>();
         private readonly Queue<Func<Form, bool>> steps = new Queue<Func<Form, bool>>();
 
         public Window Then(Func<Form, bool> step)
@@ -36,7 +35,6 @@ namespace DradaFen.Tests
                     {
                         return;
                     }
-                    seen.AddRange(Application.OpenForms.Cast<Form>().Except(seen));
                     Form top = Application.OpenForms[Application.OpenForms.Count - 1];
                     MainShown |= top is ClientEncryption;
                     if (++intTicks > 300 || failure != null)
@@ -72,9 +70,6 @@ namespace DradaFen.Tests
                 timer.Start();
                 typeof(ClientEncryption).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] });
             }
-            // Disposed here, or Mono's finalizers lay out forms whose fonts are gone and end the test run.
-            seen.Reverse();
-            seen.ForEach(f => f.Dispose());
             if (failure != null)
             {
                 throw failure;
