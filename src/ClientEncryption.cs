@@ -78,10 +78,10 @@ namespace DradaFen
         private void mnuImportKey_Click(object sender, EventArgs e)
         {
             ofdImport.Filter = "範例銀行金鑰檔|*.txt;";
-            ofdImport.ShowDialog();
+            DialogResult dlgResult = ofdImport.ShowDialog();
             try
             {
-                if (ofdImport.FileName != "")
+                if (dlgResult == DialogResult.OK && ofdImport.FileName != "")
                 {
                     RSACrypto.RSAEncryptFile(strInternalKey, ofdImport.FileName, strKeyLoc);                    
                 }
@@ -94,6 +94,7 @@ namespace DradaFen
                 {
                     MessageBox.Show("登錄資訊不存在，請重新安裝本系統。", "系統錯誤",
     MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    return;
                 }
 
                 
@@ -131,8 +132,7 @@ MessageBoxButtons.OK, MessageBoxIcon.Warning);
         private void mnuExportKey_Click(object sender, EventArgs e)
         {
             sfdExport.FileName = "key.txt";
-            sfdExport.ShowDialog();
-            if (sfdExport.FileName == "")
+            if (sfdExport.ShowDialog() != DialogResult.OK || sfdExport.FileName == "")
             {
                 return;
             }
@@ -225,10 +225,11 @@ MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 {
                     MessageBox.Show("檔案解壓縮失敗，本程式只適用於範例銀行服務分行所傳來的加密壓縮檔。", "解壓縮失敗",
     MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                    for (int i = 0; i < filelist.Length; i++)
+                    for (int i = 0; i < filelist2.Length; i++)
                     {
-                        File.Delete(filelist[i]);
+                        File.Delete(filelist2[i]);
                     }
+                    File.Delete(filelist[0]);
                     return;
                 }
 
@@ -304,6 +305,7 @@ MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 txtEncNewFile.Text = txtEncOrgFile.Text + ".zip";
 
                 File.Delete(tempzipfilename);
+                File.Delete(txtEncNewFile.Text);
                 File.Move(tempzipfilename + "2", txtEncNewFile.Text);
 
 

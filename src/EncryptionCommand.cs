@@ -527,16 +527,6 @@ namespace DradaFen
 
 
 
-                if (File.Exists(TargetFilePath))
-
-                {
-
-                    File.Delete(TargetFilePath);
-
-                }
-
-
-
                 RSACrypto.RSADecryptFile(strCurrentPrivateKey, myArray[0], myArray[0] + "0");
 
                 File.Delete(myArray[0]);
@@ -549,7 +539,7 @@ namespace DradaFen
 
                 fileZipper1 = new FileZipper();
 
-                string[] myArray2 = fileZipper1.UnZipFile(myArray[0], Path.GetDirectoryName(SourceFilePath) + "\\", false);
+                string[] myArray2 = fileZipper1.UnZipFile(myArray[0], Path.GetTempPath(), false);
 
                 fileZipper1 = null;
 
@@ -559,13 +549,15 @@ namespace DradaFen
 
                 {
 
-                    for (int i = 0; i < myArray.Length; i++)
+                    for (int i = 0; i < myArray2.Length; i++)
 
                     {
 
-                        File.Delete(myArray[i]);
+                        File.Delete(myArray2[i]);
 
                     }
+
+                    File.Delete(myArray[0]);
 
                     throw new Exception("檔案解壓縮失敗，本程式只適用於範例銀行東區分行所傳來的加密壓縮檔。");
 
@@ -585,17 +577,25 @@ namespace DradaFen
 
                 //5===========================================
 
+                if (File.Exists(TargetFilePath) && Path.GetFullPath(TargetFilePath) != Path.GetFullPath(myArray2[0]))
+
+                {
+
+                    File.Delete(TargetFilePath);
+
+                }
+
                 File.Move(myArray2[0], TargetFilePath);
 
                 WriteResultFile(CallType.Decrypt, String.Empty, ResultFilePath);
 
             }
 
-            catch (Exception)
+            catch (Exception ex)
 
             {
 
-                throw new Exception("檔案解壓縮失敗，本程式只適用於範例銀行東區分行所傳來的加密壓縮檔。");
+                throw new Exception("檔案解壓縮失敗，本程式只適用於範例銀行東區分行所傳來的加密壓縮檔。\r\n" + ex.Message);
 
             }
 
@@ -721,7 +721,7 @@ namespace DradaFen
 
                 {
 
-                    File.Copy(strKeyLoc, strKeyLoc + ".bak");
+                    File.Copy(strKeyLoc, strKeyLoc + ".bak", true);
 
                 }
 
@@ -752,6 +752,8 @@ namespace DradaFen
                     throw new Exception("金鑰錯誤，請重新匯入金鑰");
 
                 }
+
+                strOutDate = Convert.ToDateTime(strCurrentKey.Split('\t')[4]).ToString("yyyyMMddHHmm");
 
 
 

@@ -400,7 +400,7 @@ namespace DradaFen
 
                 ifstm = new FileStream(strInputFilePath, FileMode.Open);
 
-                StringBuilder objTempString = new StringBuilder();
+                MemoryStream mstmTemp = new MemoryStream();
 
                 long intFileSize = ifstm.Length;
 
@@ -444,7 +444,7 @@ namespace DradaFen
 
 
 
-                    objTempString.Append(System.Text.Encoding.GetEncoding(950).GetString(backdat));
+                    mstmTemp.Write(backdat, 0, backdat.Length);
 
                 }
 
@@ -452,7 +452,7 @@ namespace DradaFen
 
                 ifstm.Close();
 
-                return objTempString.ToString();
+                return System.Text.Encoding.GetEncoding(950).GetString(mstmTemp.ToArray());
 
 
 

@@ -63,6 +63,15 @@ namespace DradaFen.Tests
             Assert.Equal("0", Cli.Run("-i", Install.SampleKey, Work("i.xml"))["ReturnCode"].InnerText);
             Assert.True(File.Exists(Install.StoredKey));
             Cli.Encrypt(strData, Work("a.zip"));
+
+            // The window's next start keeps the key that the command line stored.
+            string strStatus = null;
+            new Window().Then(Window.FirstPassword("pw1"))
+                .Then(Window.On<ClientEncryption>(f => strStatus = Window.Find(f, "lblKeyStatus").Text))
+                .Then(Window.Exit)
+                .Run();
+            Assert.Equal("啟用", strStatus);
+            Cli.Encrypt(strData, Work("a.zip"));
         }
 
         [Fact]
@@ -96,6 +105,7 @@ namespace DradaFen.Tests
 
             Assert.Equal("0", Cli.Run("-d", Work("a.zip"), Work("out.txt"), strCode.ToUpper(), Work("r.xml"))["ReturnCode"].InnerText);
             Assert.Equal(arrOriginal, File.ReadAllBytes(Work("out.txt")));
+            Assert.Equal(arrOriginal, File.ReadAllBytes(Work("a.txt")));
         }
 
         [Fact]

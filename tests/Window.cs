@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -9,12 +10,13 @@ namespace DradaFen.Tests
 {
     // Starts the window as a user does (Program.Main with no arguments) and answers it step by step:
     // every tick the newest open form goes to the first step left, which says whether it took it.
-    // Message boxes (their caption and text are kept in Messages) and file dialogs are closed as they come;
-    // a file dialog closed this way keeps the FileName that the step set before it was shown.
+    // Message boxes (their caption and text are kept in Messages) are closed as they come; file dialogs are confirmed
+    // (or closed, when DialogAnswer is Cancel) with the FileName and folder that the step set before they were shown.
     class Window
     {
         public readonly List<string> Messages = new List<string>();
         public bool MainShown;
+        public DialogResult DialogAnswer = DialogResult.OK;
         private readonly Queue<Func<Form, bool>> steps = new Queue<Func<Form, bool>>();
 
         public Window Then(Func<Form, bool> step)
@@ -50,7 +52,14 @@ namespace DradaFen.Tests
                     }
                     else if (strType == "DialogForm")
                     {
-                        top.Close();
+                        if (DialogAnswer == DialogResult.OK)
+                        {
+                            top.AcceptButton.PerformClick();
+                        }
+                        else
+                        {
+                            top.Close();
+                        }
                     }
                     else if (steps.Count > 0)
                     {
@@ -137,6 +146,7 @@ namespace DradaFen.Tests
         {
             FileDialog dialog = (FileDialog)typeof(ClientEncryption).GetField(strDialog, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
             dialog.FileName = strFile;
+            dialog.InitialDirectory = Path.GetDirectoryName(strFile);
         }
 
         // A started install whose first password is set, with the sample key imported in the window when asked.

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Text;
 using System.Windows.Forms;
 using Xunit;
 
@@ -119,10 +121,14 @@ namespace DradaFen.Tests
         public void ImportKey_ShowsTheKeyAndKeepsIt_ForTheNextStartAndTheCommandLine()
         {
             Window.Installed("pw1", true);
-            string strStatus = null, strDept = null, strDate = null;
+            Encoding big5 = Encoding.GetEncoding(950);
+            string strName = "A" + string.Concat(Enumerable.Repeat("範例股份有限公司", 4));
+            string strLongName = Path.Combine(strWork, "longname.txt");
+            File.WriteAllText(strLongName, File.ReadAllText(Install.SampleKey, big5).Replace("範例股份有限公司", strName), big5);
+            string strStatus = null, strDept = null, strDate = null, strLongDept = null;
             bool blnCodeBoxes = false;
-            new Window()
-                .Then(Window.Login("pw1"))
+            Window window = new Window();
+            window.Then(Window.Login("pw1"))
                 .Then(Window.On<ClientEncryption>(f =>
                 {
                     strStatus = Window.Find(f, "lblKeyStatus").Text;
@@ -131,12 +137,18 @@ namespace DradaFen.Tests
                     ((TabControl)Window.Find(f, "tabControl1")).SelectedIndex = 1;
                 }))
                 .Then(Window.On<ClientEncryption>(f => blnCodeBoxes = Window.Find(f, "txtDecHash1").Visible && Window.Find(f, "txtDecHash2").Visible))
+                .Then(Window.On<ClientEncryption>(f => { Window.Pick(f, "ofdImport", strLongName); Window.Menu(f, "金鑰匯入"); }))
+                .Then(Window.On<ClientEncryption>(f => { strLongDept = Window.Find(f, "lblDept").Text; window.DialogAnswer = DialogResult.Cancel; Window.Menu(f, "金鑰匯入"); }))
                 .Then(Window.Exit)
                 .Run();
             Assert.Equal("啟用", strStatus);
             Assert.Equal("範例股份有限公司", strDept);
             Assert.Equal("2026/12/31 17:30", strDate);
             Assert.True(blnCodeBoxes);
+            // A unit name whose Big5 characters straddle the stored key's 58-byte blocks reads back whole.
+            Assert.Equal(strName, strLongDept);
+            // A cancelled import imports nothing.
+            Assert.Single(window.Messages, m => m.Contains("匯入金鑰成功"));
 
             File.WriteAllText(Path.Combine(strWork, "a.txt"), "a");
             Cli.Encrypt(Path.Combine(strWork, "a.txt"), Path.Combine(strWork, "a.txt.zip"));
@@ -146,12 +158,14 @@ namespace DradaFen.Tests
         public void ExportKey_WritesTheStoredKeyBackAsAPlainKeyFile()
         {
             Window.Installed("pw1", true);
-            new Window()
-                .Then(Window.Login("pw1"))
-                .Then(Window.On<ClientEncryption>(f => Window.Menu(f, "金鑰匯出")))
+            string strKey = Path.Combine(strWork, "key.txt");
+            Window window = new Window { DialogAnswer = DialogResult.Cancel };
+            window.Then(Window.Login("pw1"))
+                .Then(Window.On<ClientEncryption>(f => { Window.Pick(f, "sfdExport", strKey); Window.Menu(f, "金鑰匯出"); }))
+                .Then(Window.On<ClientEncryption>(f => { Assert.False(File.Exists(strKey)); window.DialogAnswer = DialogResult.OK; Window.Menu(f, "金鑰匯出"); }))
                 .Then(Window.Exit)
                 .Run();
-            Assert.Equal(File.ReadAllBytes(Install.SampleKey), File.ReadAllBytes(Path.Combine(strWork, "key.txt")));
+            Assert.Equal(File.ReadAllBytes(Install.SampleKey), File.ReadAllBytes(strKey));
         }
 
         [Fact]
