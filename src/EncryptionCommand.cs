@@ -741,8 +741,6 @@ namespace DradaFen
 
                 strCurrentPWD = strLoginInfo.Split('\t')[0];
 
-                string strOutDate = strLoginInfo.Split('\t')[1];
-
 
 
                 if (!TestAndSetKey())
@@ -753,7 +751,7 @@ namespace DradaFen
 
                 }
 
-                strOutDate = Convert.ToDateTime(strCurrentKey.Split('\t')[4]).ToString("yyyyMMddHHmm");
+                string strOutDate = Convert.ToDateTime(strCurrentKey.Split('\t')[4]).ToString("yyyyMMddHHmm");
 
 
 
