@@ -156,8 +156,6 @@ namespace DradaFen
 
             RSACryptoServiceProvider rcsp = null;
 
-            const int RSA_DECRYPT_BLOCKSIZE = 128;
-
             try
 
             {
@@ -170,7 +168,7 @@ namespace DradaFen
 
 
 
-                if (!(intFileSize % 128).Equals(0))
+                if (!(intFileSize % RSA_DECRYPTBLOCKSIZE).Equals(0))
 
                 {
 
@@ -192,7 +190,7 @@ namespace DradaFen
 
 
 
-                    byte[] Data = new byte[RSA_DECRYPT_BLOCKSIZE];
+                    byte[] Data = new byte[RSA_DECRYPTBLOCKSIZE];
 
                     ifstm.Read(Data, 0, Data.Length);
 
@@ -200,7 +198,7 @@ namespace DradaFen
 
                     // 解密資料
 
-                    byte[] crypdat = rcsp.Decrypt(Data, false);
+                    byte[] backdat = rcsp.Decrypt(Data, false);
 
 
 
@@ -212,7 +210,7 @@ namespace DradaFen
 
 
 
-                    ofstm.Write(crypdat, 0, crypdat.Length);
+                    ofstm.Write(backdat, 0, backdat.Length);
 
 
 
@@ -272,8 +270,6 @@ namespace DradaFen
 
             {
 
-                StringReader strReader = new StringReader(strInputString);
-
                 byte[] cleardat = System.Text.Encoding.GetEncoding(950).GetBytes(strInputString);
 
 
@@ -316,7 +312,7 @@ namespace DradaFen
 
                     {
 
-                        intByteNum = Convert.ToInt32(cleardat.Length - intCurrentPos);
+                        intByteNum = cleardat.Length - intCurrentPos;
 
                     }
 
@@ -406,7 +402,7 @@ namespace DradaFen
 
 
 
-                if (!(intFileSize % 128).Equals(0))
+                if (!(intFileSize % RSA_DECRYPTBLOCKSIZE).Equals(0))
 
                 {
 
