@@ -295,13 +295,13 @@ namespace DradaFen
 
             {
 
-                btResult2[intCounter] = Convert.ToByte((Convert.ToInt32(btResult[intCounter])
+                btResult2[intCounter] = Convert.ToByte((btResult[intCounter]
 
-                    + Convert.ToInt32(btResult[4 + intCounter])
+                    + btResult[4 + intCounter]
 
-                    + Convert.ToInt32(btResult[8 + intCounter])
+                    + btResult[8 + intCounter]
 
-                    + Convert.ToInt32(btResult[12 + intCounter])) % 256);
+                    + btResult[12 + intCounter]) % 256);
 
             }
 
@@ -348,8 +348,6 @@ namespace DradaFen
             }
 
 
-
-            string strFileName = Path.GetFileName(SourceFilePath);
 
 
 
@@ -465,21 +463,21 @@ namespace DradaFen
 
                 FileZipper fileZipper1 = new FileZipper();
 
-                string[] myArray = fileZipper1.UnZipFile(SourceFilePath, Path.GetDirectoryName(SourceFilePath) + "\\", false);
+                string[] arrFilesUnzipped = fileZipper1.UnZipFile(SourceFilePath, Path.GetDirectoryName(SourceFilePath) + "\\", false);
 
                 fileZipper1 = null;
 
 
 
-                if (myArray.Length != 1)
+                if (arrFilesUnzipped.Length != 1)
 
                 {
 
-                    for (int i = 0; i < myArray.Length; i++)
+                    for (int i = 0; i < arrFilesUnzipped.Length; i++)
 
                     {
 
-                        File.Delete(myArray[i]);
+                        File.Delete(arrFilesUnzipped[i]);
 
                     }
 
@@ -503,7 +501,7 @@ namespace DradaFen
 
                 {
 
-                    strFileHash = get8DigitMD5(myArray[0]);
+                    strFileHash = get8DigitMD5(arrFilesUnzipped[0]);
 
 
 
@@ -511,7 +509,7 @@ namespace DradaFen
 
                     {
 
-                        File.Delete(myArray[0]);
+                        File.Delete(arrFilesUnzipped[0]);
 
                         throw new Exception("檔案驗證碼驗證失敗，請聯絡範例銀行東區分行取得新的檔案與驗證碼");
 
@@ -527,37 +525,37 @@ namespace DradaFen
 
 
 
-                RSACrypto.RSADecryptFile(strCurrentPrivateKey, myArray[0], myArray[0] + "0");
+                RSACrypto.RSADecryptFile(strCurrentPrivateKey, arrFilesUnzipped[0], arrFilesUnzipped[0] + "0");
 
-                File.Delete(myArray[0]);
+                File.Delete(arrFilesUnzipped[0]);
 
-                File.Move(myArray[0] + "0", myArray[0]);
+                File.Move(arrFilesUnzipped[0] + "0", arrFilesUnzipped[0]);
 
 
 
-                //3===========================================
+                //===========================================
 
                 fileZipper1 = new FileZipper();
 
-                string[] myArray2 = fileZipper1.UnZipFile(myArray[0], Path.GetTempPath(), false);
+                string[] arrFilesUnzipped2 = fileZipper1.UnZipFile(arrFilesUnzipped[0], Path.GetTempPath(), false);
 
                 fileZipper1 = null;
 
 
 
-                if (myArray2.Length != 1)
+                if (arrFilesUnzipped2.Length != 1)
 
                 {
 
-                    for (int i = 0; i < myArray2.Length; i++)
+                    for (int i = 0; i < arrFilesUnzipped2.Length; i++)
 
                     {
 
-                        File.Delete(myArray2[i]);
+                        File.Delete(arrFilesUnzipped2[i]);
 
                     }
 
-                    File.Delete(myArray[0]);
+                    File.Delete(arrFilesUnzipped[0]);
 
                     throw new Exception("檔案解壓縮失敗，本程式只適用於範例銀行東區分行所傳來的加密壓縮檔。");
 
@@ -565,19 +563,19 @@ namespace DradaFen
 
 
 
-                //4===========================================
+                //===========================================
 
                 //===刪除被加密的壓縮檔
 
 
 
-                File.Delete(myArray[0]);
+                File.Delete(arrFilesUnzipped[0]);
 
 
 
-                //5===========================================
+                //===========================================
 
-                if (File.Exists(TargetFilePath) && Path.GetFullPath(TargetFilePath) != Path.GetFullPath(myArray2[0]))
+                if (File.Exists(TargetFilePath) && Path.GetFullPath(TargetFilePath) != Path.GetFullPath(arrFilesUnzipped2[0]))
 
                 {
 
@@ -585,7 +583,7 @@ namespace DradaFen
 
                 }
 
-                File.Move(myArray2[0], TargetFilePath);
+                File.Move(arrFilesUnzipped2[0], TargetFilePath);
 
                 WriteResultFile(CallType.Decrypt, String.Empty, ResultFilePath);
 
