@@ -84,7 +84,7 @@ namespace DradaFen
 
                             {
 
-                                WriteErrorLog(CallType.ImportKey, ex.Message.ToString(), args[2]);
+                                WriteErrorLog(CallType.ImportKey, ex.Message, args[2]);
 
                             }
 
@@ -124,7 +124,7 @@ namespace DradaFen
 
                             {
 
-                                WriteErrorLog(CallType.Encrypt, ex.Message.ToString(), args[3]);
+                                WriteErrorLog(CallType.Encrypt, ex.Message, args[3]);
 
                             }
 
@@ -164,7 +164,7 @@ namespace DradaFen
 
                             {
 
-                                WriteErrorLog(CallType.Decrypt, ex.Message.ToString(), args[4]);
+                                WriteErrorLog(CallType.Decrypt, ex.Message, args[4]);
 
                             }
 
