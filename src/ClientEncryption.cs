@@ -147,7 +147,7 @@ MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
 
 
-        private void sfdImport_FileOk(object sender, CancelEventArgs e)
+        private void sfdExport_FileOk(object sender, CancelEventArgs e)
         {
 
         }
@@ -291,14 +291,14 @@ MessageBoxButtons.OK, MessageBoxIcon.Warning);
 
                 fz.createZipFile(filelist2, tempzipfilename + "2");
 
-                string extension = "";
+                string newFolder = "";
                 if (txtEncNewFile.Text.Substring(txtEncNewFile.Text.Length - 1) != "\\")
                 {
-                    extension = txtEncNewFile.Text + "\\";
+                    newFolder = txtEncNewFile.Text + "\\";
                 }
                 else
                 {
-                    extension = txtEncNewFile.Text;
+                    newFolder = txtEncNewFile.Text;
                 }
 
 
@@ -347,7 +347,7 @@ MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 this.Text = this.Text + " (Ver:" + System.Windows.Forms.Application.ProductVersion + " 2013/01/30)";
 
                 strKeyLoc = Application.StartupPath + @"\fubonkey.txt";
-                strLoginInfoLoc = Application.StartupPath + @"\logininfo.txt"; ;
+                strLoginInfoLoc = Application.StartupPath + @"\logininfo.txt";
                 if (!File.Exists(strValidInstall))
                 {
                     MessageBox.Show("請按照正常程序安裝本系統。", "執行錯誤",
@@ -578,7 +578,7 @@ MessageBoxButtons.OK, MessageBoxIcon.Warning);
             byte[] byMd5 = new byte[4];
             for (int i = 0; i < byMd5.Length; i++)
             {
-                byMd5[i] = Convert.ToByte((Convert.ToInt32(arrMd5[i]) + Convert.ToInt32(arrMd5[4 + i]) + Convert.ToInt32(arrMd5[8 + i]) + Convert.ToInt32(arrMd5[12 + i])) % 256);
+                byMd5[i] = Convert.ToByte((arrMd5[i] + arrMd5[4 + i] + arrMd5[8 + i] + arrMd5[12 + i]) % 256);
             }
 
             StringBuilder sb = new StringBuilder();
@@ -1034,7 +1034,7 @@ MessageBoxButtons.OK, MessageBoxIcon.Warning);
             // 
             // sfdExport
             // 
-            this.sfdExport.FileOk += new System.ComponentModel.CancelEventHandler(this.sfdImport_FileOk);
+            this.sfdExport.FileOk += new System.ComponentModel.CancelEventHandler(this.sfdExport_FileOk);
             // 
             // btnExit
             // 
